@@ -1,0 +1,5 @@
+namespace Ice.Box
+{
+    public enum CDirection : int { Left, Top, Right, Down }
+
+}

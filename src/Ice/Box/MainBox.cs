@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace Ice.Box
+{
+    public class MainBox : BoxBase
+    {
+        
+    }
+}

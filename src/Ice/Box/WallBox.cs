@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Ice.Box
+{
+    [ExecuteInEditMode]
+    public class WallBox : BoxBase
+    {
+        public override void GetHit(BoxBase fromBox)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class LayerManager
+{
+	public static readonly int BoxLayer = 8;
+	public static readonly int OnFireLayer = 9;
+}

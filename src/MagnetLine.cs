@@ -1,0 +1,4 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class MagnetLine : MonoBehaviour {}
