@@ -26,7 +26,7 @@ namespace Ice
 
         public void UnlockLevel(int levelIndex)
         {
-            if (_unlockedLevels.All(i => i.LevelNumber != levelIndex + 1))
+            if (_unlockedLevels.All(i => i.LevelNumber != levelIndex + 1) && Levels.Any(l => l.LevelNumber == levelIndex + 1))
             {
                 _unlockedLevels.Add(new UnlockedLevel
                 {

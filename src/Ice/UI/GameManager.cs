@@ -38,6 +38,8 @@ namespace Ice.UI
 
         public void StartGame()
         {
+            UiController.Instance.StartMenu.gameObject.SetActive(false);
+            UiController.Instance.LevelSelectMenu.OpenMenu();
         }
 
         public void LevelUp()

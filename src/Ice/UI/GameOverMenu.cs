@@ -54,6 +54,7 @@ namespace Ice.UI
         {
             if (_callBack != null)
                 _callBack();
+            _callBack = null;
             gameObject.SetActive(false);
         }
     }

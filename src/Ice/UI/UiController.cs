@@ -1,7 +1,6 @@
 using UnityEngine;
 using Ice;
 using Ice.EntryPoint;
-using Ice.Sound;
 using UnityEngine.UI;
 
 namespace Ice.UI

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ice.UI
+{
+    public class InformationMenu : MonoBehaviour
+    {
+    }
+}
