@@ -124,6 +124,7 @@ namespace Ice.Tests
             Assert.Single(All<ChildBox>());
             Assert.Equal(walls, All<WallBox>().Length);
             Assert.Contains("#..M..#.#", screen);
+            Assert.Contains("sounds: slide, impact, explosion, explosion\n", screen);
         }
 
         [Fact]
@@ -159,10 +160,10 @@ namespace Ice.Tests
         public void CoveringTheWinPointsSavesStarsAndUnlocksTheNextLevel()
         {
             Level(1);
-            var screen = Do("right", "down");
-            Assert.Contains("[Level complete] buttons: next, previous, retry, levels, quit | stars: Three", screen);
+            var screen = Do("up", "right", "down");
+            Assert.Contains("[Level complete] buttons: next, previous, retry, levels, quit | stars: Two", screen);
             Assert.Contains("win", screen);
-            Assert.Equal(new[] { 3, 0 }, ES2.LoadList<Models.UnlockedLevel>("levels").Select(l => l.Star));
+            Assert.Equal(new[] { 2, 0 }, ES2.LoadList<Models.UnlockedLevel>("levels").Select(l => l.Star));
             Assert.True(LevelManager.Instance.Levels[1].Unlocked);
         }
 
