@@ -93,6 +93,8 @@ namespace Ice.Example
         public static void Boot()
         {
             Engine.Reset();
+            buttons.Clear();
+            menus.Clear();
             Engine.Scenes.Add(LoadingScene);
             Engine.Scenes.Add(MainScene);
             foreach (var map in Maps) Engine.Scenes.Add(() => LevelScene(map));
@@ -221,8 +223,6 @@ namespace Ice.Example
 
         static void MainScene()
         {
-            buttons.Clear();
-            menus.Clear();
             var game = Make("Game");
             var manager = game.AddComponent<GameManager>();
             game.AddComponent<LevelManager>().Levels = Maps.Select((m, i) => new Level { LevelNumber = i + 1, LevelThumb = new Sprite($"thumb {i + 1}") }).ToArray();
