@@ -298,10 +298,11 @@ namespace UnityEngine
         }
     }
 
-    // Missing art is a blank placeholder that has only a name.
+    // Missing art is a blank placeholder that has only a name. Unity gives scripts no way to make
+    // one with new; this constructor is for the host, which loads the art.
     public sealed class Sprite : Object
     {
-        public Sprite(string name = "") => this.name = name;
+        public Sprite(string name) => this.name = name;
     }
 
     public sealed class TextMesh : Component

@@ -251,6 +251,7 @@ namespace Ice
                 }
                 else
                 {
+                    _usedStep--;
                     _isOnMoving = false;
                 }
             }

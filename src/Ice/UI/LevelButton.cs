@@ -26,7 +26,7 @@ namespace Ice.UI
             else
             {
                 LockImage.gameObject.SetActive(false);
-                LockImage.sprite = new Sprite();
+                LockImage.sprite = null;
             }
         }
 
