@@ -28,7 +28,7 @@ public class WinPoint : MonoBehaviour
     {
         while (true)
         {
-            var hitBox = Physics2D.OverlapCircle(transform.position, 0.3f, 256);
+            var hitBox = Physics2D.OverlapCircle(transform.position, 0.3f, 1 << LayerManager.BoxLayer);
             if (hitBox != null && hitBox.transform.tag == "ChildBox")
             {
                 _containBoxBase = hitBox.transform.GetComponent<Ice.Box.ChildBox>();

@@ -32,7 +32,7 @@ namespace Ice
                 while (true)
                 {
                     var targetCollider = Physics2D.OverlapArea(transform.position + new Vector3(-0.5f, 10f),
-                        transform.position + new Vector3(0.5f, -10f), 256);
+                        transform.position + new Vector3(0.5f, -10f), 1 << LayerManager.BoxLayer);
                     if (targetCollider != null)
                     {
                         if (targetCollider.tag == "ChildBox")
@@ -53,7 +53,7 @@ namespace Ice
                 while (true)
                 {
                     var targetCollider = Physics2D.OverlapArea(transform.position + new Vector3(10f, -0.5f),
-                        transform.position + new Vector3(-10, 0.5f), 256);
+                        transform.position + new Vector3(-10, 0.5f), 1 << LayerManager.BoxLayer);
                     if (targetCollider != null)
                     {
                         if (targetCollider.tag == "ChildBox")

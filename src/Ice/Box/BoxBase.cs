@@ -66,8 +66,8 @@ namespace Ice.Box
 
         public RaycastHit2D DetechTagetByDirectionAndRaycastLength(Vector2 direction, float raycatLength = Mathf.Infinity)
         {
-            // Casts against layer mask 256 from the box's own centre, without changing its layer.
-            RaycastHit2D DetectHit = Physics2D.Raycast(transform.position, direction, raycatLength, 256);
+            // Casts against the box layer from the box's own centre, without changing its layer.
+            RaycastHit2D DetectHit = Physics2D.Raycast(transform.position, direction, raycatLength, 1 << LayerManager.BoxLayer);
             return DetectHit;
         }
 
@@ -209,7 +209,7 @@ namespace Ice.Box
             // The one-unit cast runs while this box is on OnFireLayer. Afterwards the layer is set
             // to BoxLayer, whatever it was before.
             gameObject.layer = LayerManager.OnFireLayer;
-            RaycastHit2D DetectHit = Physics2D.Raycast(transform.position, direction, 1.0f, 256);
+            RaycastHit2D DetectHit = Physics2D.Raycast(transform.position, direction, 1.0f, 1 << LayerManager.BoxLayer);
             gameObject.layer = LayerManager.BoxLayer;
             return DetectHit;
         }

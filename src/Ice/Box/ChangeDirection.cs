@@ -35,7 +35,7 @@ namespace Ice.Box
         {
             while (true)
             {
-                var collider = Physics2D.OverlapCircle(transform.position, 0.25f, 256);
+                var collider = Physics2D.OverlapCircle(transform.position, 0.25f, 1 << LayerManager.BoxLayer);
                 if (collider != null)
                 {
                     if (_currentBox == null)
