@@ -60,40 +60,40 @@ namespace Ice.Box
 
                 // Each cast reaches only one unit, so only directly adjacent boxes are hit; an
                 // empty side yields a null transform and is skipped.
-                Transform temp1 = DefineNearestObjectByDirection(Vector2.left).transform;
-                if (temp1 != null)
+                Transform leftTransform = DefineNearestObjectByDirection(Vector2.left).transform;
+                if (leftTransform != null)
                 {
-                    BoxBase temp1Box = temp1.GetComponent<BoxBase>();
-                    if (temp1Box != null)
+                    BoxBase leftBox = leftTransform.GetComponent<BoxBase>();
+                    if (leftBox != null)
                     {
-                        temp1Box.GetHit(this);
+                        leftBox.GetHit(this);
                     }
                 }
-                Transform temp2 = DefineNearestObjectByDirection(Vector2.up).transform;
-                if (temp2 != null)
+                Transform upTransform = DefineNearestObjectByDirection(Vector2.up).transform;
+                if (upTransform != null)
                 {
-                    BoxBase temp2Box = temp2.GetComponent<BoxBase>();
-                    if (temp2Box != null)
+                    BoxBase upBox = upTransform.GetComponent<BoxBase>();
+                    if (upBox != null)
                     {
-                        temp2Box.GetHit(this);
+                        upBox.GetHit(this);
                     }
                 }
-                Transform temp3 = DefineNearestObjectByDirection(Vector2.right).transform;
-                if (temp3 != null)
+                Transform rightTransform = DefineNearestObjectByDirection(Vector2.right).transform;
+                if (rightTransform != null)
                 {
-                    BoxBase temp3Box = temp3.GetComponent<BoxBase>();
-                    if (temp3Box != null)
+                    BoxBase rightBox = rightTransform.GetComponent<BoxBase>();
+                    if (rightBox != null)
                     {
-                        temp3Box.GetHit(this);
+                        rightBox.GetHit(this);
                     }
                 }
-                Transform temp4 = DefineNearestObjectByDirection(Vector2.down).transform;
-                if (temp4 != null)
+                Transform downTransform = DefineNearestObjectByDirection(Vector2.down).transform;
+                if (downTransform != null)
                 {
-                    BoxBase temp4Box = temp4.GetComponent<BoxBase>();
-                    if (temp4Box != null)
+                    BoxBase downBox = downTransform.GetComponent<BoxBase>();
+                    if (downBox != null)
                     {
-                        temp4Box.GetHit(this);
+                        downBox.GetHit(this);
                     }
                 }
                 Despawn();

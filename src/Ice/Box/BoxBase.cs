@@ -44,13 +44,13 @@ namespace Ice.Box
             {
                 // The hit reaches only a box within one unit on that side, normally the one that
                 // has just stopped against it.
-                Transform nearestTempTransform = DefineNearestObjectByDirection(fromDirection).transform;
-                if (nearestTempTransform != null)
+                Transform nearestTransform = DefineNearestObjectByDirection(fromDirection).transform;
+                if (nearestTransform != null)
                 {
-                    BoxBase tempBase = nearestTempTransform.GetComponent<BoxBase>();
-                    if (tempBase != null)
+                    BoxBase nearestBox = nearestTransform.GetComponent<BoxBase>();
+                    if (nearestBox != null)
                     {
-                        tempBase.GetHit(this);
+                        nearestBox.GetHit(this);
                     }
                 }
             }
@@ -218,13 +218,13 @@ namespace Ice.Box
         {
             // Only a BoxBase within one unit along the direction of travel is told of the
             // collision; a wall or empty space ends the chain here.
-            Transform nearestTempTransform = DefineNearestObjectByDirection(CurrentDirection).transform;
-            if (nearestTempTransform != null)
+            Transform nearestTransform = DefineNearestObjectByDirection(CurrentDirection).transform;
+            if (nearestTransform != null)
             {
-                BoxBase tempBase = nearestTempTransform.GetComponent<BoxBase>();
-                if (tempBase != null)
+                BoxBase nearestBox = nearestTransform.GetComponent<BoxBase>();
+                if (nearestBox != null)
                 {
-                    tempBase.CollisionEnter(CurrentDirection);
+                    nearestBox.CollisionEnter(CurrentDirection);
                 }
             }
         }
