@@ -59,7 +59,7 @@ namespace Ice
         /// <summary>
         /// distance / 10f * 0.5f
         /// </summary>
-        private float CalculateSpeed(float distance)
+        private float CalculateDuration(float distance)
         {
             return (distance / 10f) * 0.5f;
         }
@@ -110,34 +110,34 @@ namespace Ice
             _changedDirection = direction;
             MainBox.GetAllBoxes(ref _boxBases);
             _onChangeDirectionMovingBox = _boxBases.Count;
-            var speed = CalculateSpeed(distance);
+            var duration = CalculateDuration(distance);
             StopAllMovingBox();
             if (_currentDirection == Vector2.left)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.GoToChangeDirectionLeft(distance, speed);
+                    boxBase.GoToChangeDirectionLeft(distance, duration);
                 }
             }
             else if (_currentDirection == Vector2.up)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.GoToChangeDirectionUp(distance, speed);
+                    boxBase.GoToChangeDirectionUp(distance, duration);
                 }
             }
             else if (_currentDirection == Vector2.right)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.GoToChangeDirectionRight(distance, speed);
+                    boxBase.GoToChangeDirectionRight(distance, duration);
                 }
             }
             else if (_currentDirection == Vector2.down)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.GoToChangeDirectionDown(distance, speed);
+                    boxBase.GoToChangeDirectionDown(distance, duration);
                 }
             }
         }
@@ -163,33 +163,33 @@ namespace Ice
             MainBox.GetAllBoxes(ref _boxBases);
             _onMovingBox = _boxBases.Count;
             var distance = GetDistance(direction);
-            var speed    = CalculateSpeed(distance);
+            var duration = CalculateDuration(distance);
             if (direction == Vector2.left)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.MoveLeft(distance, speed);
+                    boxBase.MoveLeft(distance, duration);
                 }
             }
             else if (direction == Vector2.up)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.MoveUp(distance, speed);
+                    boxBase.MoveUp(distance, duration);
                 }
             }
             else if (direction == Vector2.right)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.MoveRight(distance, speed);
+                    boxBase.MoveRight(distance, duration);
                 }
             }
             else if (direction == Vector2.down)
             {
                 foreach (var boxBase in _boxBases)
                 {
-                    boxBase.MoveDown(distance, speed);
+                    boxBase.MoveDown(distance, duration);
                 }
             }
         }

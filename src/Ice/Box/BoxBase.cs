@@ -101,87 +101,87 @@ namespace Ice.Box
         {
             // Relies on CurrentDirection having been set by GetMovingDistance. Any vector other
             // than the four unit directions starts no tween, so MoveComplete never fires.
-            float speed = CalculateSpeed(distance);
+            float duration = CalculateDuration(distance);
             if (CurrentDirection == Vector2.left)
             {
-                MoveLeft(distance, speed);
+                MoveLeft(distance, duration);
             }
             else if (CurrentDirection == Vector2.up)
             {
-                MoveUp(distance, speed);
+                MoveUp(distance, duration);
             }
             else if (CurrentDirection == Vector2.down)
             {
-                MoveDown(distance, speed);
+                MoveDown(distance, duration);
             }
             else if (CurrentDirection == Vector2.right)
             {
-                MoveRight(distance, speed);
+                MoveRight(distance, duration);
             }
         }
 
         public void TeleportMoving(float distance, Vector2 direction)
         {
             CurrentDirection = direction;
-            float speed = CalculateSpeed(distance);
+            float duration = CalculateDuration(distance);
             if (direction == Vector2.left)
             {
-                MoveLeft(distance, speed);
+                MoveLeft(distance, duration);
             }
             else if (direction == Vector2.up)
             {
-                MoveUp(distance, speed);
+                MoveUp(distance, duration);
             }
             else if (direction == Vector2.down)
             {
-                MoveDown(distance, speed);
+                MoveDown(distance, duration);
             }
             else if (direction == Vector2.right)
             {
-                MoveRight(distance, speed);
+                MoveRight(distance, duration);
             }
         }
 
-        public void MoveLeft(float distance, float speed)
+        public void MoveLeft(float distance, float duration)
         {
-            transform.DOMove(new Vector3(transform.position.x - distance, transform.position.y), speed).OnComplete(MoveComplete);
+            transform.DOMove(new Vector3(transform.position.x - distance, transform.position.y), duration).OnComplete(MoveComplete);
         }
 
-        public void MoveUp(float distance, float speed)
+        public void MoveUp(float distance, float duration)
         {
-            transform.DOMove(new Vector3(transform.position.x, transform.position.y + distance), speed).OnComplete(MoveComplete);
+            transform.DOMove(new Vector3(transform.position.x, transform.position.y + distance), duration).OnComplete(MoveComplete);
         }
 
-        public void MoveRight(float distance, float speed)
+        public void MoveRight(float distance, float duration)
         {
-            transform.DOMove(new Vector3(transform.position.x + distance, transform.position.y), speed).OnComplete(MoveComplete);
+            transform.DOMove(new Vector3(transform.position.x + distance, transform.position.y), duration).OnComplete(MoveComplete);
         }
 
-        public void MoveDown(float distance, float speed)
+        public void MoveDown(float distance, float duration)
         {
-            transform.DOMove(new Vector3(transform.position.x, transform.position.y - distance), speed).OnComplete(MoveComplete);
+            transform.DOMove(new Vector3(transform.position.x, transform.position.y - distance), duration).OnComplete(MoveComplete);
         }
 
-        public void GoToChangeDirectionLeft(float distance, float speed)
+        public void GoToChangeDirectionLeft(float distance, float duration)
         {
             // These variants end in GoToChangeDirectionComplete, which hands control to BoxManager
             // without running the collision check.
-            transform.DOMove(new Vector3(transform.position.x - distance, transform.position.y), speed).OnComplete(GoToChangeDirectionComplete);
+            transform.DOMove(new Vector3(transform.position.x - distance, transform.position.y), duration).OnComplete(GoToChangeDirectionComplete);
         }
 
-        public void GoToChangeDirectionUp(float distance, float speed)
+        public void GoToChangeDirectionUp(float distance, float duration)
         {
-            transform.DOMove(new Vector3(transform.position.x, transform.position.y + distance), speed).OnComplete(GoToChangeDirectionComplete);
+            transform.DOMove(new Vector3(transform.position.x, transform.position.y + distance), duration).OnComplete(GoToChangeDirectionComplete);
         }
 
-        public void GoToChangeDirectionRight(float distance, float speed)
+        public void GoToChangeDirectionRight(float distance, float duration)
         {
-            transform.DOMove(new Vector3(transform.position.x + distance, transform.position.y), speed).OnComplete(GoToChangeDirectionComplete);
+            transform.DOMove(new Vector3(transform.position.x + distance, transform.position.y), duration).OnComplete(GoToChangeDirectionComplete);
         }
 
-        public void GoToChangeDirectionDown(float distance, float speed)
+        public void GoToChangeDirectionDown(float distance, float duration)
         {
-            transform.DOMove(new Vector3(transform.position.x, transform.position.y - distance), speed).OnComplete(GoToChangeDirectionComplete);
+            transform.DOMove(new Vector3(transform.position.x, transform.position.y - distance), duration).OnComplete(GoToChangeDirectionComplete);
         }
 
         public void GoToChangeDirectionComplete()
@@ -239,7 +239,7 @@ namespace Ice.Box
             Destroy(this.gameObject);
         }
 
-        float CalculateSpeed(float distance)
+        float CalculateDuration(float distance)
         {
             // The result is used as the tween duration in seconds, one twentieth of the distance:
             // 3 units take 0.15 s and the 50-unit no-hit slide takes 2.5 s.

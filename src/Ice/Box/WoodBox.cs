@@ -25,22 +25,22 @@ namespace Ice.Box
             _currentDirection = fromDirection;
             BoxManager.Instance.LockMoving();
             var distance = GetMovingDistance(fromDirection);
-            var speed    = CalculateSpeed(distance);
+            var duration = CalculateDuration(distance);
             if (fromDirection == Vector2.left)
             {
-                MoveLeft(distance, speed);
+                MoveLeft(distance, duration);
             }
             else if (fromDirection == Vector2.up)
             {
-                MoveUp(distance, speed);
+                MoveUp(distance, duration);
             }
             else if (fromDirection == Vector2.down)
             {
-                MoveDown(distance, speed);
+                MoveDown(distance, duration);
             }
             else if (fromDirection == Vector2.right)
             {
-                MoveRight(distance, speed);
+                MoveRight(distance, duration);
             }
         }
 
@@ -49,29 +49,29 @@ namespace Ice.Box
             transform.DOKill();
             _inChangeDirection = true;
             _changeDirection   = direction;
-            var speed = CalculateSpeed(distance);
+            var duration = CalculateDuration(distance);
             if (_currentDirection == Vector2.left)
             {
-                MoveLeft(distance, speed);
+                MoveLeft(distance, duration);
             }
             else if (_currentDirection == Vector2.up)
             {
-                MoveUp(distance, speed);
+                MoveUp(distance, duration);
             }
             else if (_currentDirection == Vector2.right)
             {
-                MoveRight(distance, speed);
+                MoveRight(distance, duration);
             }
             else if (_currentDirection == Vector2.down)
             {
-                MoveDown(distance, speed);
+                MoveDown(distance, duration);
             }
         }
 
         /// <summary>
         /// distance / 10f * 0.5f
         /// </summary>
-        private float CalculateSpeed(float distance)
+        private float CalculateDuration(float distance)
         {
             return (distance / 10f) * 0.5f;
         }
