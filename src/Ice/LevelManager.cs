@@ -50,7 +50,6 @@ namespace Ice
         {
             if (ES2.Exists("levels"))
             {
-                _unlockedLevels = new List<UnlockedLevel>();
                 _unlockedLevels = ES2.LoadList<UnlockedLevel>("levels");
                 foreach (var unlockedLevel in _unlockedLevels)
                 {

@@ -67,8 +67,7 @@ namespace Ice.Box
         public RaycastHit2D DetechTagetByDirectionAndRaycastLength(Vector2 direction, float raycatLength = Mathf.Infinity)
         {
             // Casts against the box layer from the box's own centre, without changing its layer.
-            RaycastHit2D DetectHit = Physics2D.Raycast(transform.position, direction, raycatLength, 1 << LayerManager.BoxLayer);
-            return DetectHit;
+            return Physics2D.Raycast(transform.position, direction, raycatLength, 1 << LayerManager.BoxLayer);
         }
 
         public float GetMovingDistance(Vector2 direction)

@@ -98,11 +98,10 @@ namespace Ice.UI
                                                                    float raycatLength = float.PositiveInfinity)
         {
 
-            var hit = Physics2D.Raycast(transform.position,
-                                        direction,
-                                        raycatLength,
-                                        1 << LayerManager.BoxLayer);
-            return hit;
+            return Physics2D.Raycast(transform.position,
+                                     direction,
+                                     raycatLength,
+                                     1 << LayerManager.BoxLayer);
         }
 
         public float GetMovingDistance(Vector2 direction)
